@@ -138,7 +138,7 @@ namespace MyFirstPlugin
 
 		private System.Collections.IEnumerator LoadSongCoroutine(string path, string clipName)
 		{
-			WWW www = new WWW(path);
+			using WWW www = new WWW(path);
 			yield return www;
 
 			var audioclip = www.GetAudioClip(false, false);

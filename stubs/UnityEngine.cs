@@ -188,12 +188,16 @@ namespace UnityEngine
 		public float reverbZoneMix = 1f;
 	}
 
-	public class WWW
+	public class WWW : IDisposable
 	{
 		// Reads the file; the clip keeps none of its samples.
 		public WWW(string path) => File.ReadAllBytes(path);
 
 		public AudioClip GetAudioClip(bool threeD, bool stream) => new AudioClip();
+
+		public void Dispose()
+		{
+		}
 	}
 }
 
