@@ -196,7 +196,7 @@ namespace MyFirstPlugin
         internal class Tools
 		{
 			private static Assembly _assembly;
-			public static Assembly CurrentAssembly => _assembly ?? (_assembly = System.Reflection.Assembly.GetExecutingAssembly());
+			public static Assembly CurrentAssembly => _assembly ?? (_assembly = Assembly.GetExecutingAssembly());
 		}
 	}
 
@@ -209,21 +209,21 @@ namespace MyFirstPlugin
 		{
 			// Runs before every lookup so clips finishing their load later still get registered;
 			// the Contains filter keeps repeated calls from adding duplicates.
-			__instance.SFX.AddRange(Plugin.addedSfx.Where((AudioClip x) => !__instance.SFX.Contains(x)));
+			__instance.SFX.AddRange(Plugin.addedSfx.Where(x => !__instance.SFX.Contains(x)));
 		}
 
 		[HarmonyPatch(typeof(AudioController), "GetLoopSource")]
 		[HarmonyPrefix]
 		public static void AddLoops(AudioController __instance)
 		{
-			__instance.Loops.AddRange(Plugin.addedSfx.Where((AudioClip x) => !__instance.Loops.Contains(x)));
+			__instance.Loops.AddRange(Plugin.addedSfx.Where(x => !__instance.Loops.Contains(x)));
 		}
 
 		[HarmonyPatch(typeof(AudioController), "GetLoop")]
 		[HarmonyPrefix]
 		public static void AddLoops2(AudioController __instance, ref string loopName)
 		{
-			__instance.Loops.AddRange(Plugin.addedSfx.Where((AudioClip x) => !__instance.Loops.Contains(x)));
+			__instance.Loops.AddRange(Plugin.addedSfx.Where(x => !__instance.Loops.Contains(x)));
 		}
 
 		[HarmonyPatch(typeof(TextDisplayer), "PlayVoiceSound")]
@@ -250,7 +250,6 @@ namespace MyFirstPlugin
 			}
 
 			eventName = __instance.voiceSoundIdPrefix + eventName;
-			float voiceVolume = __instance.voiceVolume;
 
 			// Only these speakers get the custom clips; any other prefix keeps its own voice
 			// event.
@@ -264,7 +263,7 @@ namespace MyFirstPlugin
 				Plugin.Log.LogInfo(eventName);
 			}
 
-			__instance.currentAudio = AudioController.Instance.PlaySound2D(eventName, MixerGroup.OtherVoicePitchFXLoops, voiceVolume, 0f, null, null, new AudioParams.Randomization(true), null, false);
+			__instance.currentAudio = AudioController.Instance.PlaySound2D(eventName, MixerGroup.OtherVoicePitchFXLoops, __instance.voiceVolume, 0f, null, null, new AudioParams.Randomization(true), null, false);
 			if (__instance.currentAudio != null)
 			{
 				__instance.currentAudio.reverbZoneMix = 0f;
