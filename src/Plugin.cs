@@ -43,7 +43,7 @@ namespace MyFirstPlugin
 				{
 					// Loading is asynchronous, so addedSfx fills over later frames; a voice line
 					// played before a load finishes picks only from clips already added.
-					StartCoroutine(LoadSongCoroutine(filePath, "ScrybeSound" + soundNumber));
+					StartCoroutine(LoadSoundCoroutine(filePath, "ScrybeSound" + soundNumber));
 				}
 				else
 				{
@@ -136,7 +136,7 @@ namespace MyFirstPlugin
 			return texture;
 		}
 
-		private System.Collections.IEnumerator LoadSongCoroutine(string path, string clipName)
+		private System.Collections.IEnumerator LoadSoundCoroutine(string path, string clipName)
 		{
 			using WWW www = new WWW(path);
 			yield return www;
